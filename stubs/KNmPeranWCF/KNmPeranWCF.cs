@@ -9,7 +9,7 @@ using KNmPeranBD.ServiceReference;
 
 namespace KNmPeranWCF
 {
-    [ServiceBehavior(InstanceContextMode = InstanceContextMode.PerSession)]
+    [ServiceBehavior(InstanceContextMode = InstanceContextMode.PerSession, IncludeExceptionDetailInFaults = true)]
     public class KNmPeranWCF : IKNmPeranWCF
     {
         static readonly Dictionary<string, List<string>> gRegistros = new Dictionary<string, List<string>>();
