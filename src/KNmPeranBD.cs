@@ -268,8 +268,8 @@ namespace KNmPeranBD
                 {
                     throw new COMException(ex.Message);
                 }
-                catch (CommunicationException cex) { p_data_out = 0; p_txtError = cex.Message; return 0; }
-                catch (TimeoutException tiex) { p_data_out = 0; p_txtError = tiex.Message; return 0; }
+                catch (CommunicationException cex) { p_data_out = 0; p_txtError = cex.Message; return 1; }
+                catch (TimeoutException tiex) { p_data_out = 0; p_txtError = tiex.Message; return 1; }
                 catch (Exception Ex) { throw new COMException(Ex.Message); }
             }
 

@@ -53,6 +53,9 @@ namespace KNmPeranBD.Tests
             Assert.Equal(new object[] { "ana" }, (object[])datos);
             Assert.Equal(1, Conectar().ProgramLogin(new object[] { "" }, out datos, out error));
             Assert.Equal("Usuario no válido", error);
+            var sinServidor = Entrar();
+            gHost.Abort();
+            Assert.Equal(1, sinServidor.ProgramLogin(new object[] { "ana" }, out datos, out error));
         }
     
         [Fact]
