@@ -9,7 +9,7 @@ namespace KNmPeranBD
     [Guid("8C18BF3F-613E-4F4C-A971-65FC0C40D10E")]
     public interface IKNmPeran
     {
-        void Set_Appserver(string valueA, string valueB);
+        void Set_Appserver(string pStServidor, string pStPuerto);
         int ProgramLogin(System.Object p_data_in, [System.Runtime.InteropServices.OutAttribute()] out System.Object p_data_out, [System.Runtime.InteropServices.OutAttribute()] out System.String p_txtError);
         int Generic(System.Object pDataIN, [System.Runtime.InteropServices.OutAttribute()] out System.Object pDataOUT);
         System.DateTime BuscarFechaServidor();

@@ -25,19 +25,19 @@ namespace KNmPeranBD
 
         IKNmPeranWCF com;
         private object g_data_in, g_data_out;
-        string g_Txterror, g_valueA, g_valueB;
+        string g_Txterror, g_Servidor, g_Puerto;
 
         private void InicializaServer()
         {
-            Set_Appserver(g_valueA, g_valueB);
+            Set_Appserver(g_Servidor, g_Puerto);
             if (ProgramLogin(g_data_in, out g_data_out, out g_Txterror) == 1)
                 throw new COMException(g_Txterror);
         }
-        public void Set_Appserver(string valueA, string valueB)
+        public void Set_Appserver(string pStServidor, string pStPuerto)
         {
-            g_valueA = valueA; g_valueB = valueB;
+            g_Servidor = pStServidor; g_Puerto = pStPuerto;
 
-            com = new ServiceWrapper<IKNmPeranWCF>(valueA, valueB).Channel;
+            com = new ServiceWrapper<IKNmPeranWCF>(pStServidor, pStPuerto).Channel;
         }
         
 
