@@ -332,9 +332,8 @@ namespace KNmPeranBD
             {
                 try
                 {
-                    object[] Prog = (object[])pArrPrograma;
                     object[] result;
-                    com.BuscarPathProgramaArreglo(Prog, pStParams, pStTipUsua, pStCodUsua, out result);
+                    com.BuscarPathProgramaArreglo((object[])pArrPrograma, pStParams, pStTipUsua, pStCodUsua, out result);
                     pDataOUT = result;
                 }
                 catch (FaultException ex)
@@ -350,9 +349,7 @@ namespace KNmPeranBD
             {
                 try
                 {
-                    object[] Obj = (object[])pDataIN;
-                    int result = com.GenerarRMT(Obj);
-                    return result;
+                    return com.GenerarRMT((object[])pDataIN);
                 }
                 catch (FaultException ex)
                 {
@@ -366,8 +363,7 @@ namespace KNmPeranBD
             {
                 try
                 {
-                    object[] Obj = (object[])pDataIN;
-                    com.AsignaEmpresa(Obj);
+                    com.AsignaEmpresa((object[])pDataIN);
                 }
                 catch (FaultException ex)
                 {
@@ -381,10 +377,9 @@ namespace KNmPeranBD
             {
                 try
                 {
-                    object[] pData1 = (object[])pDataIN;
-                    object[] pData2;
-                    int result = com.EjecutarSQL(pData1, out pData2, out pStError);
-                    pDataOUT = pData2;
+                    object[] data;
+                    int result = com.EjecutarSQL((object[])pDataIN, out data, out pStError);
+                    pDataOUT = data;
                     return result;
                 }
                 catch (FaultException ex)
@@ -394,19 +389,17 @@ namespace KNmPeranBD
                 catch (CommunicationException)
                 {
                     InicializaServer();
-                    object[] pData1 = (object[])pDataIN;
-                    object[] pData2;
-                    int result = com.EjecutarSQL(pData1, out pData2, out pStError);
-                    pDataOUT = pData2;
+                    object[] data;
+                    int result = com.EjecutarSQL((object[])pDataIN, out data, out pStError);
+                    pDataOUT = data;
                     return result;
                 }
                 catch (TimeoutException)
                 {
                     InicializaServer();
-                    object[] pData1 = (object[])pDataIN;
-                    object[] pData2;
-                    int result = com.EjecutarSQL(pData1, out pData2, out pStError);
-                    pDataOUT = pData2;
+                    object[] data;
+                    int result = com.EjecutarSQL((object[])pDataIN, out data, out pStError);
+                    pDataOUT = data;
                     return result;
                 }
                 catch (Exception Ex) { throw new COMException(Ex.GetType().FullName + "  " + Ex.Message); }
